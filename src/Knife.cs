@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The general knife.
+/// </summary>
+public class Knife : AbsKnife
+{
+}
