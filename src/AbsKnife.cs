@@ -1,6 +1,5 @@
 using UnityEngine;
 using jalriNor.Excel;
-using jalriNor.Unity;
 using jalriNor.Legion;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using jalriNor.Unity;
 using jalriNor.Legion;
 using System.Collections;
 using UnityEngine;

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using yX.Cs;
+using jalriNor.Cs;
 using jalriNor.Excel;
-using yX.Legion;
-using yX.Legion.Message;
-using yX.Legion.UI;
-using yX.Unity;
+using jalriNor.Legion.UI;
+using jalriNor.Unity;
 
 public class CollectState : AbsNGUIPanelState {
 

@@ -1,7 +1,5 @@
 using System;
 using jalriNor.Achievements;
-using jalriNor.Cs;
-using jalriNor.Cs.Events;
 /// <summary>
 /// Seven-day login reward cycle, driven by server time in seconds.
 /// </summary>

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
-using yX.Achievements;
-using yX.Cs;
+using jalriNor.Achievements;
+using jalriNor.Cs;
 using jalriNor.Excel;
-using yX.UI;
-using yX.Unity;
+using jalriNor.UI;
+using jalriNor.Unity;
 
 public class DailyAdapter : AbsListAdapter<DailyRewardInfo> {
 

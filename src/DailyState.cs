@@ -1,13 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
-using yX.Achievements;
-using yX.Cs;
+using jalriNor.Cs;
 using jalriNor.Excel;
-using yX.Legion;
-using yX.Legion.Message;
-using yX.Legion.UI;
-using yX.UI;
-using yX.Unity;
+using jalriNor.Legion.UI;
+using jalriNor.Unity;
 
 public class DailyState : AbsNGUIPanelState {
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using yX.Unity;
+using jalriNor.Unity;
 
 /** 自定义的积分道具 */
 public class FruitsScoreItem : AbsScoreItem {

@@ -1,18 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using jalriNor.MiniJSON;
 using jalriNor.Cs;
-using jalriNor.Common;
 using jalriNor.Excel;
-using jalriNor.Unity.GameObjects;
 using jalriNor.Unity;
-using jalriNor.Unity.Databinding;
-using jalriNor.Legion;
-using jalriNor.Unity.Utilities.LogRecorder;
 using jalriNor.Legion.Routers.Common;
-using jalriNor.Legion.Views.Common;
-using jalriNor.Unity.Animations;
 
 public class GameManager : SingletonScript<GameManager>
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using jalriNor.Unity;
 using jalriNor.Legion.Routers.Common;
-using jalriNor.Cs;
 
 /// <summary>
 /// The food-slicing round. It wraps a GameThreeManager prefab and passes the game lifecycle on to

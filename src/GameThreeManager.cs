@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using jalriNor.Cs;
 using jalriNor.Unity;
 using jalriNor.Excel;
 

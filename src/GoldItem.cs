@@ -1,5 +1,4 @@
 using UnityEngine;
-using jalriNor.Legion;
 using jalriNor.Cs;
 
 /// <summary>

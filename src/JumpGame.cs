@@ -3,7 +3,6 @@ using UnityEngine;
 using jalriNor.Cs;
 using jalriNor.Unity;
 using jalriNor.Excel;
-using jalriNor.Legion;
 using jalriNor.Legion.Routers.Common;
 public class JumpGame : AbsGame
 {

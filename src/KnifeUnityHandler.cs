@@ -1,6 +1,5 @@
 using UnityEngine;
 using jalriNor.Cs;
-using jalriNor.Legion;
 using jalriNor.Excel;
 using jalriNor.Unity;
 

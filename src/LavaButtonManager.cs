@@ -1,7 +1,6 @@
 using UnityEngine;
 using jalriNor.Unity;
 using jalriNor.Legion.Routers.Common;
-using jalriNor.Devs;
 
 /// <summary>
 /// The hammer round. The player taps descending buttons in index order within 15 seconds of the

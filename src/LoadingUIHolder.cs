@@ -1,10 +1,8 @@
 using UnityEngine;
-using jalriNor.Excel;
 using jalriNor.Unity;
 using jalriNor.UI;
 using jalriNor.Cs;
 using jalriNor.Legion.UI;
-using jalriNor.Legion;
 
 /// <summary>
 /// An empty holder for the loading panel. It only gives the panel its own type; every input handler

@@ -1,10 +1,8 @@
 using UnityEngine;
-using jalriNor.Excel;
 using jalriNor.Unity;
 using jalriNor.Cs;
 using jalriNor.UI;
 using jalriNor.Legion.UI;
-using jalriNor.Legion;
 using System;
 
 public class LtoState : AbsNGUIPanelState

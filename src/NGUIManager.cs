@@ -3,11 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using jalriNor.Cs;
-using jalriNor.Legion;
 using jalriNor.Legion.UI;
 using jalriNor.Unity;
-using jalriNor.UI;
-using jalriNor.Unity.Audios;
 using Object = UnityEngine.Object;
 using UnityEngine;
 
@@ -31,6 +28,7 @@ public class NGUIManager : AbsUIManager<NGUIManager>
 	public void Start ()
 	{
 		Singleton<DoodleLegion>.Instance.SceneRegister (OnLoadingStart, OnLoadingProgress, OnLoadingFinish);
+		StartCoroutine (LoadingDefaultC ());
 	}
 
 	public virtual void OnLoadingStart ()

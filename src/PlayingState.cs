@@ -1,13 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using jalriNor.Cs;
 using jalriNor.Legion;
 using jalriNor.Legion.UI;
-using jalriNor.UI;
 using jalriNor.Unity;
-using jalriNor.Unity.GameObjects;
-using jalriNor.Unity.Tween;
 using jalriNor.Excel;
 using UnityEngine;
 

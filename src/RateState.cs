@@ -1,9 +1,7 @@
 using UnityEngine;
-using yX.Cs;
-using yX.UI;
-using yX.Legion;
-using yX.Legion.UI;
-using yX.Unity;
+using jalriNor.Cs;
+using jalriNor.Legion;
+using jalriNor.Legion.UI;
 
 /// <summary>
 /// Store-rating page with the shared top bar.

@@ -1,11 +1,10 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using yX.Cs;
-using yX.Unity;
-using yX.UI;
-using yX.Legion;
-using yX.Legion.UI;
+using jalriNor.Cs;
+using jalriNor.Unity;
+using jalriNor.Legion;
+using jalriNor.Legion.UI;
 
 /// <summary>
 /// Revive offer shown after a failed run; messages[0], when it is the only message, must be an int

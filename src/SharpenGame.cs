@@ -3,7 +3,6 @@ using System;
 using jalriNor.Unity;
 using jalriNor.Cs;
 using jalriNor.Excel;
-using jalriNor.Legion;
 using jalriNor.Legion.Routers.Common;
 public class SharpenGame : AbsGame
 {

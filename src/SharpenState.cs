@@ -1,10 +1,8 @@
 using UnityEngine;
-using yX.Cs;
-using yX.Unity;
-using yX.UI;
+using jalriNor.Cs;
+using jalriNor.Unity;
 using jalriNor.Excel;
-using yX.Legion;
-using yX.Legion.UI;
+using jalriNor.Legion.UI;
 
 /// <summary>
 /// Knife sharpening screen for the current default knife; it starts a minigame paid for with gold.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using jalriNor.Unity;
 
 /// <summary>
 /// The game input logic.

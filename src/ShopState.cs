@@ -1,9 +1,8 @@
 using UnityEngine;
-using yX.Cs;
-using yX.Unity;
-using yX.UI;
-using yX.Legion;
-using yX.Legion.UI;
+using jalriNor.Unity;
+using jalriNor.UI;
+using jalriNor.Legion;
+using jalriNor.Legion.UI;
 
 /// <summary>
 /// Gem shop; each buy button sits two levels below a shop_gemN container.

@@ -1,12 +1,10 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using yX.Cs;
-using yX.Unity;
-using yX.UI;
+using jalriNor.Cs;
+using jalriNor.Unity;
 using jalriNor.Excel;
-using yX.Legion;
-using yX.Legion.UI;
+using jalriNor.Legion.UI;
 
 /// <summary>
 /// Knife slot machine; a spin either grants a new knife or, for a duplicate, 40 gold.

@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
-using yX.Cs;
-using yX.Unity;
-using yX.UI;
+using jalriNor.Cs;
+using jalriNor.Unity;
 using jalriNor.Excel;
-using yX.Legion;
-using yX.Legion.UI;
+using jalriNor.Legion.UI;
 
 /// <summary>
 /// Daily task and player level page; the feature view is shown here, unlike on the other panels.

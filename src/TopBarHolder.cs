@@ -1,11 +1,9 @@
 using UnityEngine;
 using System;
-using yX.Cs;
-using yX.Unity;
-using yX.UI;
+using jalriNor.Cs;
+using jalriNor.UI;
 using jalriNor.Excel;
-using yX.Legion;
-using yX.Legion.UI;
+using jalriNor.Legion.UI;
 
 /// <summary>
 /// Shared top bar showing gold and experience, updated through ItemInfo events.

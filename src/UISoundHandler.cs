@@ -1,5 +1,5 @@
 using UnityEngine;
-using yX.Unity;
+using jalriNor.Unity;
 
 public class UISoundHandler : MonoBehaviour {
 
@@ -17,7 +17,7 @@ public class UISoundHandler : MonoBehaviour {
 	/// Plays the click sound for every UI action except objects named button1 to button5, which
 	/// stay silent here.
 	/// </summary>
-	private bool OnHandleAction(yX.UI.UIAction uiAction, string actionValue, yX.UI.UIEvent uiEvent) {
+	private bool OnHandleAction(jalriNor.UI.UIAction uiAction, string actionValue, jalriNor.UI.UIEvent uiEvent) {
 		switch(uiEvent.gameObject.name) {
 		case "button1":
 		case "button2":

@@ -1,6 +1,5 @@
 using UnityEngine;
-using yX.Cs;
-using yX.Unity;
+using jalriNor.Cs;
 
 public class UnityAdsAdapter : MonoBehaviour {
 

@@ -1,9 +1,7 @@
 using UnityEngine;
-using yX.Cs;
-using yX.Devs;
+using jalriNor.Cs;
 using jalriNor.Excel;
-using yX.Legion;
-using yX.Unity;
+using jalriNor.Unity;
 
 /// <summary>
 /// Calls showUnityAds and isUnityAdsReady on the Android activity. Results come back through the

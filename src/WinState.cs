@@ -1,12 +1,7 @@
 using UnityEngine;
 using jalriNor.Excel;
-using jalriNor.Cs;
 using jalriNor.Unity;
-using jalriNor.Utils;
-using jalriNor.UI;
 using jalriNor.Legion.UI;
-using jalriNor.Legion;
-using jalriNor.Legion.Server;
 
 /// <summary>
 /// Results panel shown after a round. It compares the previous best score with the new one and

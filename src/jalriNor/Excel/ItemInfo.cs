@@ -1,6 +1,4 @@
 using System;
-using jalriNor.Cs;
-using jalriNor.Cs.Events;
 using jalriNor.Datas.Sqlites.Orm;
 using jalriNor.Datas.Sqlites.Orm.Attributes;
 namespace jalriNor.Excel

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using jalriNor.Cs;
 using jalriNor.Datas.Sqlites.Orm;
 using jalriNor.Datas.Sqlites.Orm.Attributes;
 using jalriNor.Datas.Sqlites.Orm.Generators;
-using jalriNor.Excel;
 namespace jalriNor.Excel
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using jalriNor.Cs;
 using jalriNor.Datas.Sqlites.Orm;
 using jalriNor.Datas.Sqlites.Orm.Attributes;
 namespace jalriNor.Excel

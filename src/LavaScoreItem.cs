@@ -1,0 +1,6 @@
+/// <summary>
+/// A score item of the hammer round; the round scores through its buttons (LavaButtonManager).
+/// </summary>
+public class LavaScoreItem : AbsScoreItem
+{
+}

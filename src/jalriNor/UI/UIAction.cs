@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace jalriNor.UI
+{
+	public enum UIAction
+	{
+		Click
+	}
+
+	public class UIEvent
+	{
+		public GameObject gameObject;
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace jalriNor.Unity
+{
+	/// <summary>
+	/// Tweens the UIAnchor.relativeOffset of its object from from to to.
+	/// </summary>
+	public class TweenAnchor : UITweener
+	{
+		public Vector2 from;
+		public Vector2 to;
+
+		protected override void OnUpdate (float factor, bool isFinished)
+		{
+			GetComponent<UIAnchor> ().relativeOffset = Vector2.Lerp (from, to, factor);
+		}
+	}
+}
