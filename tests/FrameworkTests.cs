@@ -113,9 +113,6 @@ public class FrameworkTests
 	[Fact]
 	public void BackgroundTimersAreKeptInPrefs ()
 	{
-		if (string.IsNullOrEmpty (Environment.GetEnvironmentVariable ("UNITY_PERSISTENT_DATA_PATH"))) {
-			Environment.SetEnvironmentVariable ("UNITY_PERSISTENT_DATA_PATH", Path.Combine (Path.GetTempPath (), "KnifeGameTests"));
-		}
 		TimeProvider provider = SingletonScript<TimeProvider>.Instance;
 		DateTime end = DateTime.UtcNow.AddDays (1);
 		provider.AddOrUpdateBgTimer (new TimeProvider.BgTimer { key = "TEST_TIMER", time = end });

@@ -4,16 +4,10 @@ using jalriNor.Excel;
 using Xunit;
 
 /// <summary>
-/// The game's rules on a fresh store (persistentDataPath is a new temp dir).
+/// The game's rules on a fresh store.
 /// </summary>
 public class GameRulesTests
 {
-	static GameRulesTests()
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "knife-tests-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-	}
-
 	private static GameData Data { get { return GameData.Instance; } }
 
 	private static int Count(string id)

@@ -78,14 +78,6 @@ public class DailyTests
         public override void OnReward(int dayIndex) => rewarded.Add(dayIndex);
     }
 
-    static DailyTests()
-    {
-        if (Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") == null)
-        {
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "prefs" + Guid.NewGuid().ToString("N")));
-        }
-    }
-
     [Fact]
     public void RewardOnlyAvailableDaysOnceAndKeepStates()
     {
