@@ -78,6 +78,7 @@ public class PlayingState : AbsNGUIPanelState
 		GameContext.Instance.RegisterKvListener<int>("ST_MAX_SCORE_JUMP", OnScore);
 		GameContext.Instance.RegisterKvListener<int>("ST_MAX_SCORE_FRUITS_SHOOT", OnScore);
 		GameContext.Instance.RegisterKvListener<int>("ST_MAX_SCORE_FRUITS_SLICE", OnScore);
+		GameContext.Instance.RegisterKvListener<int>("ST_MAX_SCORE_FLIP", OnScore);
 		GameContext.Instance.RegisterKvListener<int>("OG_SUCCESS_COUNT", OnScore);
 		DoodleLegion.Instance.EventRegister<FingerDownEvent>(OnFingerDown);
 		DoodleLegion.Instance.EventRegister<FingerMotionEvent>(OnFingerMove);
@@ -137,6 +138,7 @@ public class PlayingState : AbsNGUIPanelState
 		GameContext.Instance.UnregisterKvListener<int>("ST_MAX_SCORE_JUMP", OnScore);
 		GameContext.Instance.UnregisterKvListener<int>("ST_MAX_SCORE_FRUITS_SHOOT", OnScore);
 		GameContext.Instance.UnregisterKvListener<int>("ST_MAX_SCORE_FRUITS_SLICE", OnScore);
+		GameContext.Instance.UnregisterKvListener<int>("ST_MAX_SCORE_FLIP", OnScore);
 		GameContext.Instance.UnregisterKvListener<int>("OG_SUCCESS_COUNT", OnScore);
 		DoodleLegion.Instance.EventUnregister<FingerDownEvent>(OnFingerDown);
 		DoodleLegion.Instance.EventUnregister<FingerMotionEvent>(OnFingerMove);
@@ -481,8 +483,6 @@ public class PlayingState : AbsNGUIPanelState
 					}
 				}
 				break;
-			// Init registers no listener for this key, so this case runs only if the key arrives
-			// through some other path.
 			case "ST_MAX_SCORE_FLIP":
 				if (SingletonScript<GameManager>.Instance.currentGame is FlipGame)
 				{

@@ -26,6 +26,7 @@ public class SaveMeState :  AbsNGUIPanelState{
 			uiHolder.GetComponent<UILabel>("saveme_score").text = ((int)messages[0]).ToString();
 		}
 		DoodlePlatform.HideFeatureview();
+		SingletonScript<Handler>.Instance.StartCoroutine(QuitSaveMeC());
 	}
 
 	// 等待10秒后退出界面

@@ -62,7 +62,7 @@ namespace UnityEngine
 			Flush();
 			if (loading != null)
 			{
-				if (loading.progress < 0.9f) loading.progress = Math.Min(0.9f, loading.progress + 0.3f);
+				if (loading.progress < 0.9f) loading.progress = Math.Min(0.9f, loading.progress + 0.45f * dt);
 				else { var op = loading; loading = null; LoadScene(loadingName); op.progress = 1; op.isDone = true; }
 			}
 			var all = new List<MonoBehaviour>();

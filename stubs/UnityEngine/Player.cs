@@ -14,7 +14,7 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		internal static int frameCount;
+		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1;
 		internal static float realDelta;
 	}
@@ -76,7 +76,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Loads over a few frames (progress 0.3, 0.6, 0.9, then done): the switch destroys
+		/// <summary>Loads over two seconds of frames (progress up to 0.9, then done): the switch destroys
 		/// every root object not kept by DontDestroyOnLoad.</summary>
 		public static AsyncOperation LoadLevelAsync(string name) => Engine.BeginLoad(name);
 

@@ -89,7 +89,7 @@ static class Program
 	static GameObject Active (string name)
 	{
 		string[] seg = name.Split ('/');
-		var found = Engine.Objects.Where (g => g.activeInHierarchy && Path (g).EndsWith (name) && g.name == seg [seg.Length - 1]).ToList ();
+		var found = Engine.Objects.Where (g => g.activeInHierarchy && Path (g).EndsWith (name) && g.name.Replace ("(Clone)", "") == seg [seg.Length - 1]).ToList ();
 		var state = NGUIManager.Instance.CurrentState as jalriNor.Legion.UI.AbsNGUIState;
 		GameObject go = found.LastOrDefault (g => state != null && Path (g).StartsWith (Path (state.go) + "/")) ?? found.LastOrDefault ();
 		if (go == null) {
@@ -107,7 +107,7 @@ static class Program
 		return path;
 	}
 
-	/// <summary>The current screen, then every active widget that shows: label texts and sprite names.</summary>
+	/// <summary>The current screen, then every active widget that shows: label texts, sprite names, anchors.</summary>
 	static void Show ()
 	{
 		var state = NGUIManager.Instance.CurrentState;
@@ -116,7 +116,8 @@ static class Program
 			UIWidget w = go.GetComponent<UIWidget> ();
 			if (w != null && w.enabled) {
 				string text = w is UILabel ? "label \"" + ((UILabel)w).text + "\"" : w is UISprite ? "sprite " + ((UISprite)w).spriteName : w.GetType ().Name;
-				Console.WriteLine ("  " + Path (go) + ": " + text);
+				UIAnchor anchor = go.GetComponent<UIAnchor> ();
+				Console.WriteLine ("  " + Path (go) + ": " + text + (anchor == null ? "" : " at " + anchor.relativeOffset));
 			}
 		}
 	}

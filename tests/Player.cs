@@ -1,0 +1,28 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+/// <summary>
+/// Runs the host program from the start, on a fresh save, with the given commands; returns what it printed.
+/// </summary>
+static class Player
+{
+	public static string Run(string commands, string dataPath = null)
+	{
+		var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "UnityPlayer.dll"))
+		{
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			WorkingDirectory = AppContext.BaseDirectory,
+		};
+		start.Environment["UNITY_PERSISTENT_DATA_PATH"] = dataPath ?? Path.Combine(Path.GetTempPath(), "knife-play-" + Guid.NewGuid().ToString("N"));
+		using (var process = Process.Start(start))
+		{
+			process.StandardInput.Write(commands.Replace("; ", "\n") + "\n");
+			process.StandardInput.Close();
+			string output = process.StandardOutput.ReadToEnd();
+			process.WaitForExit();
+			return output;
+		}
+	}
+}
