@@ -1,0 +1,42 @@
+using System;
+using Xunit;
+
+/// <summary>
+/// Flip mode through the host program: a flick that lands on the base, and a fall that is revived.
+/// </summary>
+public class FlipTests
+{
+	const string Start = "wait 4; click main_page_modes_flip_play; wait 1; ";
+	// A flick of 864 pixels up flies 1.2 s (3 turns); the knife is upright on the base after 36 frames.
+	const string Flick = "touch down 360 200; touch up 360 1064; ";
+	const string Land = Flick + "wait 1.19; hit knife_01 FlipBaseItem; wait 0.6; ";
+
+	[Fact]
+	public void AKnifeThatLandsUprightScoresAndRaisesTheBest()
+	{
+		string output = Player.Run(Start + Land + "show");
+		string shown = output.Substring(output.LastIndexOf("> show"));
+
+		Assert.DoesNotContain("[exception]", output);
+		Assert.Contains("[sound] cut_right", output);
+		Assert.Contains("state: PlayingState", shown);
+		// 1 for the landing and 2 for each of the two turns counted in flight.
+		Assert.Contains("playing_score: label \"5\"", shown);
+		Assert.Contains("playing_num_best: label \"5\"", shown);
+	}
+
+	[Fact]
+	public void AFallFromSixPointsOffersSaveMeAndGoldRevives()
+	{
+		string output = Player.Run(Start + Land + Flick + "wait 3; show; click saveme_save; wait 1; show");
+		string[] steps = output.Split("> show");
+
+		Assert.DoesNotContain("[exception]", output);
+		Assert.Equal(3, steps.Length);
+		Assert.Contains("state: SaveMeState", steps[1]);
+		Assert.Contains("[analytics] gold_Consume {SaveMe: 100}", steps[1]);
+		Assert.Contains("state: PlayingState", steps[2]);
+		Assert.Contains("main_page_num_gold: label \"100\"", steps[2]);
+		Assert.DoesNotContain("playing_score: label \"0\"", steps[2]);
+	}
+}
