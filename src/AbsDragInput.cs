@@ -36,6 +36,8 @@ public class AbsDragInput : AbsInput
 	{
 		DoodleLegion.Instance.EventUnregister<FingerDownEvent> (OnFingerDown);
 		DoodleLegion.Instance.EventUnregister<FingerUpEvent> (OnFingerUp);
+		// Only the tutorial of the latest enabling counts its 5 seconds untouched.
+		StopAllCoroutines ();
 	}
 
 	void OnFingerDown (FingerDownEvent e)

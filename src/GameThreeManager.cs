@@ -87,6 +87,7 @@ public class GameThreeManager : MonoBehaviour
     //给玩家复活的
     public void OnSaveMe()
     {
+        HideAllTarget();
         RefreshTarget(0.3f);
     }
 

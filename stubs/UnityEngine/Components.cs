@@ -49,11 +49,13 @@ namespace UnityEngine
 		public float maxAngularVelocity = 7;
 		bool asleep;
 
+		/// <summary>The body rests until a velocity is given to it again.</summary>
 		public void Sleep() => asleep = true;
 
 		internal void Step(float dt)
 		{
-			if (isKinematic || asleep) { asleep = false; return; }
+			if (isKinematic || asleep && velocity == Vector3.zero && angularVelocity == Vector3.zero) return;
+			asleep = false;
 			if (useGravity) velocity += Physics.gravity * dt;
 			var c = constraints;
 			if ((c & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0;

@@ -113,6 +113,8 @@ namespace UnityEngine
 				var otherBody = otherAt.GetComponentInParent<Rigidbody>();
 				arg = new Collision { gameObject = otherBody != null ? otherBody.gameObject : otherAt, contacts = new[] { new ContactPoint { point = p } } };
 			}
+			// No collision response is computed: a moving body that meets a solid collider comes to rest there.
+			if (!trigger && body != null && !body.isKinematic) { body.velocity = body.angularVelocity = Vector3.zero; body.Sleep(); }
 			foreach (var g in targets)
 				foreach (var c in g.comps.ToArray())
 					if (c is MonoBehaviour m) Call(m, trigger ? "OnTriggerEnter" : "OnCollisionEnter", arg, true);

@@ -169,6 +169,7 @@ namespace UnityEngine
 		internal List<Coroutine> routines;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
+		public void StopAllCoroutines() { if (routines != null) StopRoutines(); }
 		internal void StopRoutines() { foreach (var c in routines) c.done = true; routines = null; }
 	}
 

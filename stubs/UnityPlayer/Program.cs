@@ -85,13 +85,16 @@ static class Program
 		return float.Parse (s, CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>The active object of that name or path, the one on the current screen first, else the newest.</summary>
+	/// <summary>The active object of that name or path, the one on the current screen first, else the newest;
+	/// "NAME#N" is the N-th (from 0) active one in the order they were made (e.g. pooled copies).</summary>
 	static GameObject Active (string name)
 	{
+		string[] at = name.Split ('#');
+		name = at [0];
 		string[] seg = name.Split ('/');
 		var found = Engine.Objects.Where (g => g.activeInHierarchy && Path (g).EndsWith (name) && g.name.Replace ("(Clone)", "") == seg [seg.Length - 1]).ToList ();
 		var state = NGUIManager.Instance.CurrentState as jalriNor.Legion.UI.AbsNGUIState;
-		GameObject go = found.LastOrDefault (g => state != null && Path (g).StartsWith (Path (state.go) + "/")) ?? found.LastOrDefault ();
+		GameObject go = at.Length > 1 ? found.ElementAtOrDefault (int.Parse (at [1])) : found.LastOrDefault (g => state != null && Path (g).StartsWith (Path (state.go) + "/")) ?? found.LastOrDefault ();
 		if (go == null) {
 			throw new Exception ("no active object " + name);
 		}
