@@ -5,8 +5,9 @@ using UnityEngine;
 using jalriNor.Cs;
 
 /// <summary>
-/// The game's keyed values: og_* live for one round, os_* for one run, and st_*, daily_* and
-/// default_* are kept across runs in PlayerPrefs. Every change raises the listeners of its key.
+/// The game's keyed values: og_* (a round's) and os_* (a run's) are kept in memory only; st_*,
+/// daily_* and default_* are kept across runs in PlayerPrefs. Every change raises the listeners of
+/// its key.
 /// </summary>
 public class GameContext : Singleton<GameContext>
 {
@@ -52,8 +53,8 @@ public class GameContext : Singleton<GameContext>
 	public int default_game_index { get { return Get<int>("DEFAULT_GAME_INDEX"); } set { SetKv("DEFAULT_GAME_INDEX", value); } }
 
 	/// <summary>
-	/// The value of key, or null when it was never set; a kept value is read from PlayerPrefs
-	/// the first time, and a round value never set reads as its default.
+	/// The value of key: a kept value is read from PlayerPrefs the first time (its default when
+	/// PlayerPrefs has none); any other value is null until it is set.
 	/// </summary>
 	public object GetValue(string key)
 	{
@@ -78,7 +79,7 @@ public class GameContext : Singleton<GameContext>
 	/// Sets key (saving it when it is kept across runs) and, when it changed, raises its
 	/// listeners with the old and new value.
 	/// </summary>
-	public void SetKv<T>(string key, T value, params object[] messages)
+	public void SetKv<T>(string key, T value)
 	{
 		T oldValue = Get<T>(key);
 		values[key] = value;
@@ -87,7 +88,7 @@ public class GameContext : Singleton<GameContext>
 		}
 		Delegate listener;
 		if (!Equals(oldValue, value) && listeners.TryGetValue(key, out listener) && listener != null) {
-			((KvListener<T>)listener)(key, oldValue, value, messages);
+			((KvListener<T>)listener)(key, oldValue, value);
 		}
 	}
 

@@ -178,7 +178,7 @@ public class GameData : Singleton<GameData>
 				return knife;
 			}
 		}
-		return knives.Count > 0 ? knives[knives.Count - 1] : null;
+		return null;
 	}
 
 	/// <summary>

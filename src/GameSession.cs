@@ -53,7 +53,6 @@ public class GameSession : SingletonScript<GameSession>
 		index++;
 		startTime = Time.realtimeSinceStartup;
 		ItemInfo itemInfo = new ItemInfo();
-		itemInfo.ID = info.reward_id;
 		itemInfo.icon = GameData.Instance.GetItemInfo(info.reward_id).icon;
 		itemInfo.count = info.reward_count;
 		return itemInfo;

@@ -9,18 +9,14 @@ public class SharpenInput : AbsDragInput
 {
 	public GrinderItem grinderItem;
 
-	/// <summary>
-	/// Degrees a second of spin given for each pixel dragged.
-	/// </summary>
-	public float spinRate = 100f;
-
 	public override void OnThrow (Vector2 screenFrom, Vector2 screenTo)
 	{
 		base.OnThrow (screenFrom, screenTo);
 		// SharpenGame stops the grinder when the time is up; drags after that do nothing.
 		if (!grinderItem.isRunning) return;
 
-		grinderItem.goRotater.velocity.z -= Vector2.Distance (screenFrom, screenTo) * spinRate;
+		// 100 degrees a second of spin for each pixel dragged.
+		grinderItem.goRotater.velocity.z -= Vector2.Distance (screenFrom, screenTo) * 100f;
 
 		TimeProvider.Timer timer = SingletonScript<TimeProvider>.Instance.GetTimer ("SharpenTimer");
 		if (!timer.isRunning) {

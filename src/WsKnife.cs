@@ -9,8 +9,8 @@ public class WsKnife : AbsKnife
 {
 	public GameThreeManager gameManager;
 	public WsInput input;
-	public float speed = 6f;
-	public float tableY = -0.5f;
+	public float speed;
+	public float tableY;
 
 	private Vector3 startPosition;
 	private bool isDropped;

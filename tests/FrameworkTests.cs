@@ -55,13 +55,15 @@ public class FrameworkTests
 		Assert.True (b.go.active && c.go.active);
 
 		// Back: the dialog hides and the panel beneath is current and reset again.
-		Assert.Same (b, legion.UILast ());
+		legion.UILast ();
+		Assert.Same (b, legion.UICurrent ());
 		Assert.False (c.go.active);
 		Assert.True (b.go.active);
 		Assert.Equal (2, b.resets.Count);
 
 		// Back again goes to b's LastState; a is shown and reset, b hidden.
-		Assert.Same (a, legion.UILast ());
+		legion.UILast ();
+		Assert.Same (a, legion.UICurrent ());
 		Assert.True (a.go.active);
 		Assert.False (b.go.active);
 		Assert.Equal (2, a.resets.Count);

@@ -96,7 +96,7 @@ public class DailyTests
         TestDaily again = new TestDaily();
         Assert.Equal(AbsDaily.DailyState.Rewarded, again.GetDailyState(0));
         Assert.Equal(1, again.GetAvailableDayCount());
-        Assert.Equal(1, again.GetLastRewardedDay());
+        Assert.Equal(0, again.GetLastRewardedDay());
 
         DateTime day = new DateTime(2020, 5, 6);
         Assert.Equal(day, again.GetLastDateTime(day));

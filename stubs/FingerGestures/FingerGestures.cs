@@ -21,7 +21,7 @@ public class FingerGestures : MonoBehaviour
 	public static event Action<FingerMotionEvent> OnFingerMove;
 	public static event Action<FingerUpEvent> OnFingerUp;
 
-	/// <summary>Began: down; Moved: move; Ended or Canceled: up; Stationary: nothing.</summary>
+	/// <summary>Began: down; Moved: move; Ended: up; Stationary: nothing.</summary>
 	void Update()
 	{
 		foreach (var t in Input.touches)
@@ -29,8 +29,7 @@ public class FingerGestures : MonoBehaviour
 			{
 				case TouchPhase.Began: OnFingerDown?.Invoke(new FingerDownEvent { Position = t.position }); break;
 				case TouchPhase.Moved: OnFingerMove?.Invoke(new FingerMotionEvent { Position = t.position }); break;
-				case TouchPhase.Ended:
-				case TouchPhase.Canceled: OnFingerUp?.Invoke(new FingerUpEvent { Position = t.position }); break;
+				case TouchPhase.Ended: OnFingerUp?.Invoke(new FingerUpEvent { Position = t.position }); break;
 			}
 	}
 }

@@ -51,11 +51,11 @@ public abstract class UITweener : MonoBehaviour
 		OnUpdate(factor, false);
 	}
 
-	public void PlayForward() => Play(true);
+	public void PlayForward() => Play();
 
-	public void Play(bool forward = true)
+	public void Play()
 	{
-		perDelta = Mathf.Abs(amountPerDelta) * (forward ? 1 : -1);
+		perDelta = Mathf.Abs(amountPerDelta);
 		enabled = true;
 		Update();
 	}

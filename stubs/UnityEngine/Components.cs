@@ -32,12 +32,7 @@ namespace UnityEngine
 	}
 
 	[Flags]
-	public enum RigidbodyConstraints
-	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
-	}
+	public enum RigidbodyConstraints { FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32 }
 
 	/// <summary>Each frame a non-kinematic body on an active object falls by gravity (when useGravity),
 	/// moves by velocity and turns by angularVelocity (radians/s, world axes). No collisions, no drag.</summary>
@@ -58,12 +53,9 @@ namespace UnityEngine
 			asleep = false;
 			if (useGravity) velocity += Physics.gravity * dt;
 			var c = constraints;
-			if ((c & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0;
-			if ((c & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0;
 			if ((c & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0;
 			if ((c & RigidbodyConstraints.FreezeRotationX) != 0) angularVelocity.x = 0;
 			if ((c & RigidbodyConstraints.FreezeRotationY) != 0) angularVelocity.y = 0;
-			if ((c & RigidbodyConstraints.FreezeRotationZ) != 0) angularVelocity.z = 0;
 			if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
 			transform.position += velocity * dt;
 			float w = angularVelocity.magnitude;
@@ -105,7 +97,6 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public void Play() { }
-		public void Stop() { }
 	}
 
 	/// <summary>Moves nothing.</summary>

@@ -16,7 +16,7 @@ namespace UnityEngine
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Coroutine> routines = new List<Coroutine>();
 		static readonly List<Object> doomed = new List<Object>();
-		static readonly Dictionary<int, Touch> fingers = new Dictionary<int, Touch>(), nextTouches = new Dictionary<int, Touch>();
+		static Touch? finger, nextTouch;
 		static readonly Dictionary<KeyCode, bool> nextKeys = new Dictionary<KeyCode, bool>();
 		static AsyncOperation loading;
 		static string loadingName;
@@ -25,8 +25,6 @@ namespace UnityEngine
 		public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 		/// <summary>Where Debug.Log and script exceptions go.</summary>
 		public static TextWriter Log = Console.Error;
-		/// <summary>Errors logged so far (Debug.LogError and exceptions thrown by scripts).</summary>
-		public static int Errors;
 		/// <summary>Set by Application.Quit.</summary>
 		public static bool QuitRequested;
 
@@ -42,15 +40,14 @@ namespace UnityEngine
 			Application.loadedLevelName = name;
 		}
 
-		/// <summary>A finger for the next frame. It stays down (Stationary) in later frames until a frame where it Ended.</summary>
-		public static void Touch(TouchPhase phase, Vector2 position, int fingerId = 0) =>
-			nextTouches[fingerId] = new Touch { phase = phase, position = position };
+		/// <summary>The finger for the next frame. It stays down (Stationary) in later frames until a frame where it Ended.</summary>
+		public static void Touch(TouchPhase phase, Vector2 position) => nextTouch = new Touch { phase = phase, position = position };
 
 		/// <summary>A key goes down or up at the next frame.</summary>
 		public static void Key(KeyCode key, bool down) => nextKeys[key] = down;
 
 		/// <summary>Runs one frame of dt seconds: time, input, scene load, Start, physics, Update,
-		/// coroutines, LateUpdate, then pending destroys.</summary>
+		/// coroutines, then pending destroys.</summary>
 		public static void Step(float dt)
 		{
 			Time.frameCount++;
@@ -78,22 +75,21 @@ namespace UnityEngine
 				if (!c.done && c.frame != Time.frameCount && Ready(c)) Advance(c);
 			foreach (var c in routines) if (c.done) c.owner.routines?.Remove(c);
 			routines.RemoveAll(c => c.done);
-			foreach (var m in all) if (m.on && m.started) Call(m, "LateUpdate");
 			Flush();
 		}
 
 		/// <summary>The physics engine reports that a touched b: OnTriggerEnter(other collider) when either
-		/// collider is a trigger, else OnCollisionEnter(Collision) with one contact point (default: the point of
-		/// b's box nearest a, or of a's box nearest b, or halfway), on both sides' scripts (the collider's object
-		/// and its rigidbody's object). False when either is inactive or its collider disabled.</summary>
-		public static bool Hit(GameObject a, GameObject b, Vector3? point = null)
+		/// collider is a trigger, else OnCollisionEnter(Collision) with one contact point (the point of b's box
+		/// nearest a, or of a's box nearest b, or halfway), on both sides' scripts (the collider's object and its
+		/// rigidbody's object). False when either is inactive or its collider disabled.</summary>
+		public static bool Hit(GameObject a, GameObject b)
 		{
 			if (a == null || b == null || !a.activeInHierarchy || !b.activeInHierarchy) return false;
 			Collider ca = a.GetComponent<Collider>() ?? a.GetComponentInChildren<Collider>();
 			Collider cb = b.GetComponent<Collider>() ?? b.GetComponentInChildren<Collider>();
 			if (ca != null && !ca.enabled || cb != null && !cb.enabled) return false;
-			Vector3 p = point ?? (cb is BoxCollider bb ? bb.Closest(a.transform.position)
-				: ca is BoxCollider ab ? ab.Closest(b.transform.position) : (a.transform.position + b.transform.position) / 2);
+			Vector3 p = cb is BoxCollider bb ? bb.Closest(a.transform.position)
+				: ca is BoxCollider ab ? ab.Closest(b.transform.position) : (a.transform.position + b.transform.position) / 2;
 			bool trigger = ca != null && ca.isTrigger || cb != null && cb.isTrigger;
 			Contact(a, ca, b, cb, p, trigger);
 			Contact(b, cb, a, ca, p, trigger);
@@ -129,18 +125,10 @@ namespace UnityEngine
 				if (kv.Value) Input.held.Add(kv.Key);
 				else if (Input.held.Remove(kv.Key)) Input.up.Add(kv.Key);
 			nextKeys.Clear();
-			foreach (int id in fingers.Keys.Union(nextTouches.Keys).OrderBy(i => i).ToArray())
-			{
-				fingers.TryGetValue(id, out var was);
-				if (!nextTouches.TryGetValue(id, out var t))
-				{
-					if (was.phase == TouchPhase.Ended || was.phase == TouchPhase.Canceled) { fingers.Remove(id); continue; }
-					t = was; t.phase = TouchPhase.Stationary;
-				}
-				fingers[id] = t;
-			}
-			nextTouches.Clear();
-			Input.current = fingers.Values.ToArray();
+			if (nextTouch == null && finger is Touch was && was.phase != TouchPhase.Ended) { was.phase = TouchPhase.Stationary; nextTouch = was; }
+			finger = nextTouch;
+			nextTouch = null;
+			Input.current = finger is Touch t ? new[] { t } : new Touch[0];
 		}
 
 		// ---- lifecycle ----
@@ -233,7 +221,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static void Error(Exception e) { Errors++; Log.WriteLine("[exception] " + e); }
+		internal static void Error(Exception e) => Log.WriteLine("[exception] " + e);
 
 		// ---- coroutines ----
 
@@ -251,13 +239,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		static bool Ready(Coroutine c) => c.wait switch
-		{
-			WaitForSeconds _ => Time.time >= c.until,
-			Coroutine k => k.done,
-			AsyncOperation op => op.isDone,
-			_ => true
-		};
+		static bool Ready(Coroutine c) => !(c.wait is WaitForSeconds) || Time.time >= c.until;
 
 		static void Advance(Coroutine c)
 		{
@@ -284,8 +266,7 @@ namespace UnityEngine
 		internal static Object Clone(Object o)
 		{
 			if (o == null) throw new ArgumentException("The Object you want to instantiate is null.");
-			var src = o as GameObject ?? (o as Component)?.gameObject;
-			if (src == null) return o.Dup();
+			var src = (GameObject)o;
 			var map = new Dictionary<Object, Object>();
 			var root = CopyTree(src, null, map);
 			root.name = src.name + "(Clone)";
@@ -296,7 +277,7 @@ namespace UnityEngine
 					foreach (var f in Serialized(c.GetType())) f.SetValue(kv.Value, Copy(f.GetValue(c), map, 0));
 			foreach (var g in root.Tree()) Register(g);
 			Sync(root);
-			return map[o];
+			return root;
 		}
 
 		static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map)

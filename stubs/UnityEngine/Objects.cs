@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal bool dead;
 		string _name = "";
 		public virtual string name { get => _name; set => _name = value; }
-		internal Object Dup() => (Object)MemberwiseClone();
 
 		public static Object Instantiate(Object original) => Engine.Clone(original);
 		/// <summary>Destroys at the end of the frame.</summary>
@@ -30,12 +29,7 @@ namespace UnityEngine
 		public static Object FindObjectOfType(Type type)
 		{
 			foreach (var g in Engine.objects)
-				if (!g.dead && g.activeInHierarchy)
-				{
-					if (type.IsInstanceOfType(g)) return g;
-					var c = g.GetComponent(type);
-					if (c != null) return c;
-				}
+				if (!g.dead && g.activeInHierarchy && g.GetComponent(type) is Component c) return c;
 			return null;
 		}
 
@@ -97,16 +91,16 @@ namespace UnityEngine
 		internal Component GetComponent(Type type) { foreach (var c in comps) if (type.IsInstanceOfType(c)) return c; return null; }
 		public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
 		public T GetComponentInChildren<T>() { var a = GetComponentsInChildren<T>(); return a.Length > 0 ? a[0] : default; }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		public T[] GetComponentsInChildren<T>()
 		{
 			var l = new List<T>();
-			if (includeInactive || activeInHierarchy) Collect(l, includeInactive);
+			if (activeInHierarchy) Collect(l);
 			return l.ToArray();
 		}
-		void Collect<T>(List<T> l, bool inactive)
+		void Collect<T>(List<T> l)
 		{
 			foreach (var c in comps) if (c is T t) l.Add(t);
-			foreach (var k in transform.kids) if (inactive || k.gameObject.self) k.gameObject.Collect(l, inactive);
+			foreach (var k in transform.kids) if (k.gameObject.self) k.gameObject.Collect(l);
 		}
 		internal T GetComponentInParent<T>()
 		{
@@ -115,7 +109,6 @@ namespace UnityEngine
 		}
 
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
-		public Collider collider => GetComponent<Collider>();
 
 		/// <summary>Calls the method on every MonoBehaviour of this active object (private ones too).</summary>
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -150,10 +143,10 @@ namespace UnityEngine
 		public Transform transform => go.transform;
 		public override string name { get => go.name; set => go.name = value; }
 		public Rigidbody rigidbody => go.rigidbody;
-		public Collider collider => go.collider;
+		public Collider collider => go.GetComponent<Collider>();
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
+		public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
 	}
 
 	public class Behaviour : Component
@@ -173,15 +166,13 @@ namespace UnityEngine
 		internal void StopRoutines() { foreach (var c in routines) c.done = true; routines = null; }
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal IEnumerator e;
 		internal MonoBehaviour owner;

@@ -35,7 +35,7 @@ namespace UnityEngine
 		public static int height => 1280;
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public enum KeyCode { Escape = 27 }
 
@@ -54,7 +54,7 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
 	}
 
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
@@ -136,7 +136,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Engine.Log.WriteLine("[log] " + message);
-		public static void LogError(object message) { Engine.Errors++; Engine.Log.WriteLine("[error] " + message); }
+		public static void LogError(object message) => Engine.Log.WriteLine("[error] " + message);
 	}
 
 	/// <summary>Reports a high-end device.</summary>

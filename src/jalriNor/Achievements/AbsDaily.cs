@@ -64,13 +64,13 @@ namespace jalriNor.Achievements
         }
 
         /// <summary>
-        /// The highest day that has been opened (Available or Rewarded), -1 when none.
+        /// The highest day whose reward was taken, -1 when none.
         /// </summary>
         public int GetLastRewardedDay()
         {
             for (int i = GetDayCount() - 1; i >= 0; i--)
             {
-                if (GetDailyState(i) != DailyState.Unavailable)
+                if (GetDailyState(i) == DailyState.Rewarded)
                 {
                     return i;
                 }

@@ -31,13 +31,9 @@ public class DoodleLegion : Singleton<DoodleLegion>
 		uiManager.Next (typeof(T).Name, messages);
 	}
 
-	/// <summary>
-	/// Goes back from the current state; returns the state then current.
-	/// </summary>
-	public IUIState UILast ()
+	public void UILast ()
 	{
 		uiManager.Last ();
-		return uiManager.CurrentState;
 	}
 
 	public IUIState UICurrent ()

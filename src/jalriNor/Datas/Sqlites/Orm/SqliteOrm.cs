@@ -30,8 +30,8 @@ namespace jalriNor.Datas.Sqlites.Orm
 
         /// <summary>
         /// Creates the tables; when version differs from the one kept in the "version" row of
-        /// versionRowType (fields key and value), loads each type's shipped CSV (null = none): new
-        /// rows are inserted whole, existing rows take only their Upgrade columns. Then keeps version.
+        /// versionRowType (fields key and value), loads each type's shipped CSV: new rows are
+        /// inserted whole, existing rows take only their Upgrade columns. Then keeps version.
         /// </summary>
         public void Load(int version, Type versionRowType, IEnumerable<Type> recordTypes, Func<Type, string> shippedCsv)
         {
@@ -53,12 +53,7 @@ namespace jalriNor.Datas.Sqlites.Orm
             {
                 foreach (Type t in types)
                 {
-                    string csv = shippedCsv(t);
-                    if (string.IsNullOrEmpty(csv))
-                    {
-                        continue;
-                    }
-                    List<string[]> rows = ParseCsv(csv);
+                    List<string[]> rows = ParseCsv(shippedCsv(t));
                     FieldInfo[] fields = rows[0].Select(h => Columns(t).FirstOrDefault(f => f.Name == h.Trim())).ToArray();
                     FieldInfo[] upgrade = Columns(t).Where(f => Attr(f) != null && Attr(f).Upgrade && !Attr(f).IsPrimaryKey).ToArray();
                     foreach (string[] row in rows.Skip(1))
