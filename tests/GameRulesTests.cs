@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using jalriNor.Achievements;
 using jalriNor.Excel;
 using Xunit;
 
@@ -85,5 +86,28 @@ public class GameRulesTests
 		Assert.True(expression.Value());
 		GameContext.Instance.DailyReset();
 		Assert.Equal(0, (int)GameContext.Instance.GetValue("DAILY_PLAY"));
+	}
+
+	[Fact]
+	public void ServerDaysOpenTheStreakContinueItAndRestartItAfterAMissedDay()
+	{
+		const long day = 24 * 60 * 60, first = 1700049600;
+		Daily daily = new Daily();
+		daily.ClearDailyStates();
+		Assert.True(daily.FromServer(first));
+		Assert.Equal(AbsDaily.DailyState.Available, daily.GetDailyState(0));
+		Assert.True(daily.FromServer(first + 60));
+		daily.RewardOne(0);
+		Assert.False(daily.FromServer(first + 120));
+
+		GameContext.Instance.daily_play = 4;
+		Assert.True(daily.FromServer(first + day));
+		Assert.Equal(AbsDaily.DailyState.Available, daily.GetDailyState(1));
+		Assert.Equal(0, GameContext.Instance.daily_play);
+
+		daily.RewardOne(1);
+		Assert.True(daily.FromServer(first + 3 * day));
+		Assert.Equal(AbsDaily.DailyState.Available, daily.GetDailyState(0));
+		Assert.Equal(AbsDaily.DailyState.Unavailable, daily.GetDailyState(1));
 	}
 }
