@@ -83,7 +83,7 @@ namespace UnityEngine
 		public static void Quit() => Engine.QuitRequested = true;
 	}
 
-	/// <summary>Kept in persistentDataPath/PlayerPrefs.txt, written at every change.</summary>
+	/// <summary>Kept in persistentDataPath/PlayerPrefs.txt, written by Save (the player also saves when it quits).</summary>
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, object> map;
@@ -119,14 +119,14 @@ namespace UnityEngine
 		}
 
 		static T Get<T>(string key, T def) => Map.TryGetValue(key, out var v) && v is T t ? t : def;
-		static void Set(string key, object value) { Map[key] = value; Save(); }
+		static void Set(string key, object value) => Map[key] = value;
 
 		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
 		public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
 		public static void SetInt(string key, int value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value);
 		public static bool HasKey(string key) => Map.ContainsKey(key);
-		public static void DeleteKey(string key) { if (Map.Remove(key)) Save(); }
+		public static void DeleteKey(string key) => Map.Remove(key);
 		public static void Save() =>
 			System.IO.File.WriteAllLines(File, Map.Select(kv => Escape(kv.Key) + "\t" + (kv.Value is int ? "i" : "s") + "\t" +
 				Escape(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))));

@@ -35,6 +35,8 @@ static class Program
 		if (Engine.QuitRequested) {
 			Console.WriteLine ("[player] quit");
 		}
+		// As the player does when the game ends.
+		PlayerPrefs.Save ();
 		return 0;
 	}
 
