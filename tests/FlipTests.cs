@@ -15,7 +15,7 @@ public class FlipTests
 	public void AKnifeThatLandsUprightScoresAndRaisesTheBest()
 	{
 		string output = Player.Run(Start + Land + "show");
-		string shown = output.Substring(output.LastIndexOf("> show"));
+		string shown = Player.LastShow(output);
 
 		Assert.DoesNotContain("[exception]", output);
 		Assert.Contains("[sound] cut_right", output);

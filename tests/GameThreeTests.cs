@@ -16,7 +16,7 @@ public class GameThreeTests
 	public void ADropThatCutsTheFirstTargetScores()
 	{
 		string output = Player.Run(Start + Drop + "hit WsKnife Target0; wait 0.2; show");
-		string shown = output.Substring(output.LastIndexOf("> show"));
+		string shown = Player.LastShow(output);
 
 		Assert.DoesNotContain("[exception]", output);
 		Assert.Contains("[sound] fruit", output);
@@ -31,7 +31,7 @@ public class GameThreeTests
 		// From 5 successes a round may carry a bomb; on a fresh start the 8th round (8 points) has one.
 		string rounds = string.Concat(Enumerable.Repeat(CutAll, 7));
 		string output = Player.Run(Start + rounds + Drop + "hit WsKnife Bomb0; hit WsKnife Bomb1; hit WsKnife Bomb2; wait 1; show");
-		string shown = output.Substring(output.LastIndexOf("> show"));
+		string shown = Player.LastShow(output);
 
 		Assert.DoesNotContain("[exception]", output);
 		Assert.Contains("[sound] bomb", output);

@@ -25,4 +25,10 @@ static class Player
 			return output;
 		}
 	}
+
+	/// <summary>What the last `show` printed.</summary>
+	public static string LastShow(string output)
+	{
+		return output.Substring(output.LastIndexOf("> show"));
+	}
 }

@@ -15,7 +15,7 @@ public class ShootFruitsTests
 	public void AThrowThatCutsAFruitScoresAndGivesTheNextThrow()
 	{
 		string output = Player.Run(Start + Throw + "wait 0.1; hit knife_01 Fruit; wait 1; show; " + Throw);
-		string shown = output.Substring(output.LastIndexOf("> show"));
+		string shown = Player.LastShow(output);
 
 		Assert.DoesNotContain("[exception]", output);
 		Assert.Contains("[sound] fruit", output);
