@@ -135,9 +135,9 @@ public class SharpenGame : AbsGame
 				// score_rate holds the knife's level from the last save; its old value goes to the
 				// win screen next to the new level.
 				int tmpLastLevel = tmpLastKnifeInfo.score_rate;//上次保持等级记录
-				int tmpCurrentLevel =  tmpKnifeLevel.level;//学员此次挑战获得等级记录
-				// Level and experience both come from og_upgrade_score, so the stored exp and
-				// level stay consistent.
+				int tmpCurrentLevel =  Mathf.Min(tmpKnifeLevel.level, tmpLastKnifeInfo.upgrade_lmt);//学员此次挑战获得等级记录
+				// Level and experience both come from og_upgrade_score, the level capped at the
+				// knife's upgrade_lmt.
 				tmpLastKnifeInfo.score_rate = tmpCurrentLevel;//记录当前学员最新等级状态
 				//计算玩家得到的经验值用于升级显示
 				tmpLastKnifeInfo.current_exp = Singleton<GameContext>.Instance.og_upgrade_score;
