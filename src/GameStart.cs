@@ -3,7 +3,8 @@ using jalriNor.Unity;
 
 /// <summary>
 /// The start: does what the Loading scene's objects do. The managers live on the UI manager's
-/// object, which survives scene loads; NGUIManager then loads the Main scene.
+/// object, which survives scene loads, the ad replies' handler on the object the Android side
+/// messages; NGUIManager then loads the Main scene.
 /// </summary>
 public class GameStart : MonoBehaviour
 {
@@ -13,5 +14,6 @@ public class GameStart : MonoBehaviour
 		managers.AddComponent<KnifeUnityHandler> ();
 		managers.AddComponent<UISoundHandler> ();
 		managers.AddComponent<FingerGestures> ();
+		SingletonScript<UnityHandler>.Instance.gameObject.AddComponent<UnityAdsHandler> ();
 	}
 }

@@ -26,7 +26,8 @@ public class SaveMeState :  AbsNGUIPanelState{
 			uiHolder.GetComponent<UILabel>("saveme_score").text = ((int)messages[0]).ToString();
 		}
 		DoodlePlatform.HideFeatureview();
-		SingletonScript<Handler>.Instance.StartCoroutine(QuitSaveMeC());
+		// On the panel's own label, so the countdown stops when the offer is left.
+		uiHolder.GetComponent<UILabel>("saveme_score").StartCoroutine(QuitSaveMeC());
 	}
 
 	// 等待10秒后退出界面

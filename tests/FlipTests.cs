@@ -1,8 +1,10 @@
 using System;
+using System.IO;
 using Xunit;
 
 /// <summary>
-/// Flip mode through the host program: a flick that lands on the base, and a fall that is revived.
+/// Flip mode through the host program: a flick that lands on the base, and a fall that is revived
+/// with gold or a video, its offer ending after its own 10 s.
 /// </summary>
 public class FlipTests
 {
@@ -38,5 +40,30 @@ public class FlipTests
 		Assert.Contains("state: PlayingState", steps[2]);
 		Assert.Contains("main_page_num_gold: label \"100\"", steps[2]);
 		Assert.DoesNotContain("playing_score: label \"0\"", steps[2]);
+	}
+
+	[Fact]
+	public void AFinishedVideoRevivesWithoutGoldAndCountsTheView()
+	{
+		string data = Path.Combine(Path.GetTempPath(), "knife-video-" + Guid.NewGuid().ToString("N"));
+		string output = Player.Run(Start + Land + Flick + "wait 3; click video_btn; send UnityHandler UnityAdsFinish 0; wait 0.5; show; " + Land + "show", data);
+		string[] steps = output.Split("> show");
+
+		Assert.DoesNotContain("[exception]", output);
+		Assert.Contains("state: PlayingState", steps[1]);
+		Assert.Contains("main_page_num_gold: label \"200\"", steps[1]);
+		Assert.Contains("playing_score: label \"11\"", steps[1]);
+		Assert.Contains("playing_score: label \"16\"", steps[2]);
+		Assert.Contains("TYPE_SAVEME\ti\t1", File.ReadAllText(Path.Combine(data, "PlayerPrefs.txt")));
+	}
+
+	[Fact]
+	public void ASecondOfferLastsItsOwnTenSeconds()
+	{
+		string output = Player.Run(Start + Land + Flick + "wait 3; click saveme_save; wait 0.5; " + Flick + "wait 8; show; wait 4; show");
+		string[] steps = output.Split("> show");
+
+		Assert.Contains("state: SaveMeState", steps[1]);
+		Assert.DoesNotContain("state: SaveMeState", steps[2]);
 	}
 }
