@@ -3,8 +3,8 @@ using jalriNor.Unity;
 
 /// <summary>
 /// The start: does what the Loading scene's objects do. The managers live on the UI manager's
-/// object, which survives scene loads, the ad replies' handler on the object the Android side
-/// messages; NGUIManager then loads the Main scene.
+/// object, which survives scene loads, and the ad replies' handler on UnityHandler's, which the
+/// Android side messages; NGUIManager then loads the Main scene.
 /// </summary>
 public class GameStart : MonoBehaviour
 {
