@@ -45,7 +45,7 @@ public class FlipTests
 	[Fact]
 	public void AFinishedVideoRevivesWithoutGoldAndCountsTheView()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "knife-video-" + Guid.NewGuid().ToString("N"));
+		string data = Player.NewDataPath();
 		string output = Player.Run(Start + Land + Flick + "wait 3; click video_btn; send UnityHandler UnityAdsFinish 0; wait 0.5; show; " + Land + "show", data);
 		string[] steps = output.Split("> show");
 

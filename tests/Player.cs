@@ -15,7 +15,7 @@ static class Player
 			RedirectStandardOutput = true,
 			WorkingDirectory = AppContext.BaseDirectory,
 		};
-		start.Environment["UNITY_PERSISTENT_DATA_PATH"] = dataPath ?? Path.Combine(Path.GetTempPath(), "knife-play-" + Guid.NewGuid().ToString("N"));
+		start.Environment["UNITY_PERSISTENT_DATA_PATH"] = dataPath ?? NewDataPath();
 		using (var process = Process.Start(start))
 		{
 			process.StandardInput.Write(commands.Replace("; ", "\n") + "\n");
@@ -24,6 +24,12 @@ static class Player
 			process.WaitForExit();
 			return output;
 		}
+	}
+
+	/// <summary>A fresh folder for a run's saved data, for tests that read or prepare it.</summary>
+	public static string NewDataPath()
+	{
+		return Path.Combine(Path.GetTempPath(), "knife-play-" + Guid.NewGuid().ToString("N"));
 	}
 
 	/// <summary>What the last `show` printed.</summary>
