@@ -116,11 +116,11 @@ public class BoardScoreItem : AbsScoreItem
 			this.from = from;
             this.to = to;
 
-            time = Mathf.Min(0.05f,time);
+            time = Mathf.Max(0.05f,time);
 			
             speed = Mathf.Min(0.1f,Vector3.Distance(from, to) / time);
             
-            // Zero time with a zero distance gives NaN, so it falls back to 0.1.
+            // A NaN time gives NaN, so it falls back to 0.1.
             if (float.IsNaN(speed)) {
 	            speed = 0.1f;
 	        }
@@ -221,11 +221,14 @@ public class BoardScoreItem : AbsScoreItem
 		if(it!=null && it is WrapperItem)
 		{
 			knife=((WrapperItem)it).targetItem.GetComponent<AbsKnife>();
-		}else
+		}else if(it!=null)
 		{
-			// This branch also runs when it is null, and then GetComponent throws. An it without
-			// an AbsKnife leaves knife null, and the later knife._transform access throws.
 			knife = it.GetComponent<AbsKnife>();
+		}
+		// Only a knife's contact counts; anything else leaves the board as it is.
+		if(knife==null)
+		{
+			return;
 		}
 		
 		//尚未记分

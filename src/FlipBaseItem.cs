@@ -74,8 +74,9 @@ public class FlipBaseItem : AbsScoreItem
 				
 				CameraManager.Instance.Shake(0.1f,0.2f);
             }
-            else {
-                // The item is marked scored on a miss so that a later contact cannot score it.
+            else if (!scored) {
+                // The item is marked scored on a miss so that a later contact cannot score it or
+                // miss again.
                 scored = true;
 
 				EffectManager.Instance.Play("FX_smoke_02",contactPoint.point, Vector3.zero);

@@ -76,7 +76,9 @@ public class FoodSplit : MonoBehaviour {
         goRight.rigidbody.angularVelocity = new Vector3(Random.Range(10, 50), Random.Range(10, 50), Random.Range(10, 50));
 
 
-        // The halves disappear 1.1 seconds after the slice, ready for the next use.
+        // The halves disappear 1.1 seconds after this slice, ready for the next use; a hide still
+        // pending from an earlier slice is dropped.
+        StopAllCoroutines();
         StartCoroutine(HideSelfLater(1.1f));
     }
 

@@ -117,7 +117,8 @@ public class LavaButtonManager : MonoBehaviour {
             lastClickTime = Time.realtimeSinceStartup;
 
             LavaButton lvButton = obj as LavaButton;
-            if (lvButton.index == curIndex)
+            // Once the timer has run out, taps no longer count.
+            if (lvButton.index == curIndex && (isPlaying || !isPart2))
             {
                 // The expected index wraps, so the sequence continues endlessly while buttons
                 // recycle.

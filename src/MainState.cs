@@ -345,14 +345,14 @@ public class MainState : AbsNGUIPanelState
 			Singleton<DoodleLegion>.Instance.UINext<OptionState> ();
 			break;
 		case "main_page_left":
-			// Wraps backwards over three modes: index 0 gives (0 - 1 + 3) % 3 = 2.
-			Singleton<GameContext>.Instance.default_game_index = ((Singleton<GameContext>.Instance.default_game_index - 1) + 3) % 3;
+			// Wraps backwards over four modes: index 0 gives (0 - 1 + 4) % 4 = 3.
+			Singleton<GameContext>.Instance.default_game_index = ((Singleton<GameContext>.Instance.default_game_index - 1) + 4) % 4;
 
 			SingletonScript<GameManager>.Instance.ChangeGame (Singleton<GameContext>.Instance.default_game_index);
 			break;
 		case "main_page_right":
-			// Wraps forwards over three modes: index 2 gives (2 + 1) % 3 = 0.
-			Singleton<GameContext>.Instance.default_game_index = (Singleton<GameContext>.Instance.default_game_index + 1) % 3;
+			// Wraps forwards over four modes: index 3 gives (3 + 1) % 4 = 0.
+			Singleton<GameContext>.Instance.default_game_index = (Singleton<GameContext>.Instance.default_game_index + 1) % 4;
 			SingletonScript<GameManager>.Instance.ChangeGame (Singleton<GameContext>.Instance.default_game_index);
 			break;
 		case "video_btn":

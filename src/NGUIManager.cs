@@ -140,7 +140,7 @@ public class NGUIManager : AbsUIManager<NGUIManager>
 
 	public void Next<T> (params object[] messages)
 	{
-		Next (name, messages);
+		Next (typeof(T).Name, messages);
 	}
 
 	#region extenstion
@@ -175,11 +175,11 @@ public class NGUIManager : AbsUIManager<NGUIManager>
 
 	public override void Last (string key = null, params object[] messages)
 	{
-		// With no key given, back goes to the current screen's LastState.
+		// With no key given, back goes to the current screen's LastState; with none, it does nothing.
 		if (string.IsNullOrEmpty (key) && CurrentState != null && CurrentState.LastState != null) {
 			key = CurrentState.LastState.Key ();
 		}
-        if (base.GetState(key) == null)
+        if (!string.IsNullOrEmpty (key) && base.GetState(key) == null)
         {
             AddState(Activator.CreateInstance(Type.GetType(key)) as AbsNGUIState);
         }

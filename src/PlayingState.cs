@@ -145,6 +145,8 @@ public class PlayingState : AbsNGUIPanelState
 		DoodleLegion.Instance.EventUnregister<FingerUpEvent>(OnFingerUp);
 		DoodleLegion.Instance.EventUnregister<GoldItem>(OnGoldItem);
 		DoodleLegion.Instance.EventUnregister<AbsScoreItem>(OnScoreItem);
+		this.lavaTimer.onTimerEvent -= OnLavaTimer;
+		this.sharpenTimer.onTimerEvent -= OnSharpenTimer;
 	}
 
 	private void OnGoldItem(GoldItem goldItem)

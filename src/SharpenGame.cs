@@ -80,8 +80,10 @@ public class SharpenGame : AbsGame
 					grinderItem.effect1Go.transform.position =  new Vector3(-0.25f, 0, 0.2f);
 				}
 			}
-			// Runs even when no effect was retained, so effect1Go must be set by this point.
-			grinderItem.effect1Go.SetActiveRecursively(true);
+			if(grinderItem.effect1Go != null)
+			{
+				grinderItem.effect1Go.SetActiveRecursively(true);
+			}
 		}
 		else
 		{
@@ -98,7 +100,10 @@ public class SharpenGame : AbsGame
 					grinderItem.effect2Go.transform.position =  new Vector3(-0.25f, 0, 0.2f);
 				}
 			}
-			grinderItem.effect2Go.SetActiveRecursively(true);
+			if(grinderItem.effect2Go != null)
+			{
+				grinderItem.effect2Go.SetActiveRecursively(true);
+			}
 		}
 		else
 		{

@@ -31,9 +31,9 @@ public class TaskState :  AbsNGUIPanelState{
 		PlayerLevel levelNextKnife = GameData.Instance.GetNextKnifePlayerLevel();
 		
 		uiHolder.GetComponent<UILabel>("task_level/task_progress/task_count").text = string.Format("{0}/{1}", itemInfoExp.count, levelNext.exp);
-		// Level bar fraction, e.g. exp 180 between 100 and 250 gives 0.53; equal thresholds would
-		// divide by zero.
-		uiHolder.GetComponent<UIStretch>("task_level/task_progress/task_progress").relativeSize.x = (itemInfoExp.count - levelCurrent.exp) * 1.0f / (levelNext.exp - levelCurrent.exp);
+		// Level bar fraction, e.g. exp 180 between 100 and 250 gives 0.53; at the top level, where
+		// current and next are the same row, the bar is full.
+		uiHolder.GetComponent<UIStretch>("task_level/task_progress/task_progress").relativeSize.x = levelCurrent == levelNext ? 1f : (itemInfoExp.count - levelCurrent.exp) * 1.0f / (levelNext.exp - levelCurrent.exp);
 		uiHolder.GetComponent<UILabel>("task_level/task_level").text =  "lv."+levelCurrent.level;
 		// Reference inequality; at the top level current and next are the same object, so the
 		// next-level reward is hidden.

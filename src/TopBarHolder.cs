@@ -43,8 +43,8 @@ public class TopBarHolder : NGUICompHolder{
 			
 			expLabel.text = "Lv."+levelCurrent.level;
 			// Fraction of the current level, e.g. 180 exp between 100 and 250 gives 0.53; at the
-			// top level the thresholds can be equal.
-			expStretch.relativeSize.x = (itemInfo.count - levelCurrent.exp)*1.0f/(levelNext.exp - levelCurrent.exp);
+			// top level, where current and next are the same row, the bar is full.
+			expStretch.relativeSize.x = levelCurrent == levelNext ? 1f : (itemInfo.count - levelCurrent.exp)*1.0f/(levelNext.exp - levelCurrent.exp);
 		}
 	}
 	

@@ -28,6 +28,16 @@ public class FlipTests
 	}
 
 	[Fact]
+	public void AMissThatTouchesTheBaseAgainFailsOnce()
+	{
+		string output = Player.Run(Start + Flick + "wait 0.9; hit knife_01 FlipBaseItem; wait 0.3; hit knife_01 FlipBaseItem; wait 2");
+
+		Assert.DoesNotContain("[exception]", output);
+		Assert.Equal(2, output.Split("[sound] cut_wrong").Length);
+		Assert.Equal(2, output.Substring(output.IndexOf("> touch")).Split("[analytics] Mode {mode: FlipGame}").Length);
+	}
+
+	[Fact]
 	public void AFallFromSixPointsOffersSaveMeAndGoldRevives()
 	{
 		string output = Player.Run(Start + Land + Flick + "wait 3; show; click saveme_save; wait 1; show");

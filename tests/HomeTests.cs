@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -20,5 +22,14 @@ public class HomeTests
 		Assert.Contains("main_page_modes_target/main_page_modes_target_play: sprite", steps[2]);
 		Assert.Contains("state: QuitState", steps[3]);
 		Assert.Contains("state: MainState", steps[4]);
+	}
+
+	[Fact]
+	public void TheArrowsStepThroughAllFourModes()
+	{
+		string output = Player.Run("wait 4; click main_page_right; click main_page_right; click main_page_right; click main_page_right; click main_page_left");
+		var modes = Regex.Matches(output.Substring(output.IndexOf("> click")), @"Mode \{mode: (\w+)\}").Select(match => match.Groups[1].Value);
+
+		Assert.Equal("GameThree ShootFruitsGame JumpGame FlipGame JumpGame", string.Join(" ", modes));
 	}
 }

@@ -14,7 +14,8 @@ public class JumpTests
 	[Fact]
 	public void AJumpOntoTheFirstBoardScoresAndTheKnifeJumpsOnFromThere()
 	{
-		string output = Player.Run(Start + First + "show; " + Second + "show");
+		// Contacts of things that are not knives leave the board as it is.
+		string output = Player.Run(Start + "hit Wall_Gray_01 JumpBoard#0; hit BaseItem JumpBoard#0; " + First + "show; " + Second + "show");
 		string[] steps = output.Split("> show");
 
 		Assert.DoesNotContain("[exception]", output);

@@ -5,7 +5,8 @@ public class StartTests
 	[Fact]
 	public void TheStartReachesTheHomeScreenWithTheShippedGold()
 	{
-		string output = Player.Run("wait 0.5; show; wait 4; show");
+		// Back on the loading screen, which has no screen before it, does nothing.
+		string output = Player.Run("wait 0.5; show; key escape; wait 4; show");
 		Assert.DoesNotContain("[exception]", output);
 		Assert.Contains("state: LoadingState", output);
 		Assert.Contains("state: MainState", output);
