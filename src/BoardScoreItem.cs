@@ -319,7 +319,7 @@ public class BoardScoreItem : AbsScoreItem
         {
             // After scoring, a knife hitting a board that holds no stored knife still counts as a
             // fail.
-            if (this.knife == null && knife != null)
+            if (this.knife == null)
             {
                 scored = true;
 
