@@ -26,8 +26,7 @@ public class Bomb : MonoBehaviour {
 				// Parented so the spark drifts with the bomb.
 				gori.go.transform.parent = this.transform;
 				gori.go.SetActiveRecursively(true);
-				ParticleSystem ps = gori.go.GetComponent<ParticleSystem>();
-				ps.Play();
+				gori.go.GetComponent<ParticleSystem>().Play();
 			}
 		}
 	

@@ -193,8 +193,7 @@ public class GameThreeManager : MonoBehaviour
         }
         target.gameObject.SetActiveRecursively(false);
 
-        FoodSplit splitGo = foodSplits[target.index];
-        splitGo.Split(target.gameObject.transform.position);
+        foodSplits[target.index].Split(target.gameObject.transform.position);
     }
 
     #region 刷新该关卡
@@ -273,10 +272,9 @@ public class GameThreeManager : MonoBehaviour
         float speed = GetSpeed();
 
         float posY;
-        int tmpR = Random.Range(1, 3);
         // When a bonus is shown, the single target is forced onto the upper row, and the bonus
         // goes on the lower row.
-        if (tmpR % 2 == 0 || showBox || showCoin)
+        if (Random.Range(1, 3) % 2 == 0 || showBox || showCoin)
         {
             posY = positions[0].y;
         }
