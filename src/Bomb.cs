@@ -59,16 +59,16 @@ public class Bomb : MonoBehaviour {
 
 	void Update () {
 	
-		float speed = 0;
+		float step = 0;
 
 		if(isLeft){
-			speed = - this.speed * Time.deltaTime;
+			step = - this.speed * Time.deltaTime;
 		}else{
-			speed = this.speed * Time.deltaTime;
+			step = this.speed * Time.deltaTime;
 		}
 
 		Vector3 pos = this.transform.position;
-		this.transform.position = new Vector3 (pos.x + speed, pos.y, 0);
+		this.transform.position = new Vector3 (pos.x + step, pos.y, 0);
 		// Moves right until x reaches From.x, then left until To.x, so From is the right bound and
 		// To the left. The check follows the step, so the bomb can overshoot by one frame's
 		// movement.

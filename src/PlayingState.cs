@@ -377,12 +377,12 @@ public class PlayingState : AbsNGUIPanelState
 				// at the last level the band stays and progress can pass total.
 				if (progress >= total)
 				{
-					int tmpScore = GameData.Instance.GetKnifeLevelByLevel(
+					int nextUpper = GameData.Instance.GetKnifeLevelByLevel(
 										GameData.Instance.GetKnifeLevelByExp(GameContext.Instance.og_upgrade_target_upper + 1).level + 1).exp;
-					if (tmpScore > GameContext.Instance.og_upgrade_target_upper)
+					if (nextUpper > GameContext.Instance.og_upgrade_target_upper)
 					{
 						GameContext.Instance.og_upgrade_target_lower = GameContext.Instance.og_upgrade_target_upper;
-						GameContext.Instance.og_upgrade_target_upper = tmpScore;
+						GameContext.Instance.og_upgrade_target_upper = nextUpper;
 					}
 				}
 				// The sharpen score shows only what was gained since og_upgrade_score_tmp, not the
