@@ -47,8 +47,7 @@ public class GameManager : SingletonScript<GameManager>
 		// Every game is initialised up front so each one's objects exist, hidden, before
 		// ChangeGame starts one.
 		for (int i = 0; i < games.Count; i++) {
-			var item = games [i];
-			item.OnInit ();
+			games [i].OnInit ();
 		}
 		
 		ChangeGame (Singleton<GameContext>.Instance.default_game_index);
@@ -239,10 +238,9 @@ public class GameManager : SingletonScript<GameManager>
 	public static AbsKnife LoadKnife (KnifeInfo knifeInfo)
 	{
 		var knifeGo = ResourcesProvider.Instantiate<GameObject> ("Knife/" + knifeInfo.model_id);
-		Rigidbody _tmpComponentRigidbody = knifeGo.GetComponentOrNew<Rigidbody> ();
 		// Z position and X and Y rotation are frozen so the knife moves and spins only in the
 		// screen plane.
-		_tmpComponentRigidbody.constraints |= RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
+		knifeGo.GetComponentOrNew<Rigidbody> ().constraints |= RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
 		AbsKnife knife = knifeGo.GetComponentOrNew<Knife>();
 		knife.knifeInfo = knifeInfo;
 		
