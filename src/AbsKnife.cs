@@ -43,8 +43,7 @@ public class AbsKnife : AbsItem
     {
         for (int i = 0; i < _colliders.Length; i++)
         {
-            Collider c = _colliders[i];
-            c.isTrigger = isTrigger;
+            _colliders[i].isTrigger = isTrigger;
         }
     }
 
@@ -59,7 +58,7 @@ public class AbsKnife : AbsItem
         this.angularVelocityZ = angularVelocityZ;
         // This is the time for one full turn. A zero angular velocity gives infinity, so no turn
         // ever completes.
-        rotateTime = 2 * Mathf.PI / Mathf.Abs(this.angularVelocityZ); ;
+        rotateTime = 2 * Mathf.PI / Mathf.Abs(this.angularVelocityZ);
         currentTime = 0;
     }
 

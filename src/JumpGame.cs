@@ -246,8 +246,7 @@ public class JumpGame : AbsGame
 			// even odds, rolled again for each new board.
 			if(modeInfo.JumpTime > 0)
 			{
-				float tmpPercent = Random.Range(0f, 1f);
-				if(tmpPercent > 0.5f)
+				if(Random.Range(0f, 1f) > 0.5f)
 				{
 					SingletonScript<GameManager>.Instance.jumpMove = true;
 				}
@@ -320,8 +319,7 @@ public class JumpGame : AbsGame
 		// unscored.
 		goItem.go.GetComponent<AbsScoreItem>().Reset();
 		BoardScoreItem boardScoreItem = goItem.go.GetComponent<BoardScoreItem>();
-		bool isMove = SingletonScript<GameManager>.Instance.jumpMove;
-		if(isMove)
+		if(SingletonScript<GameManager>.Instance.jumpMove)
 		{
 			//移动
 			float time = SingletonScript<GameManager>.Instance.jumpTime;
