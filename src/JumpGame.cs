@@ -189,9 +189,9 @@ public class JumpGame : AbsGame
 		input.knife.gameObject.SetActiveRecursively(true);
 		// Every queued board gets its score state reset on revive, so landing on a board already
 		// scored counts again.
-		foreach(GameObjectRecycle.GoRecycleItem tmpItem in jumpBoardGos)
+		foreach(GameObjectRecycle.GoRecycleItem boardItem in jumpBoardGos)
 		{
-			tmpItem.go.GetComponent<BoardScoreItem>().Reset();
+			boardItem.go.GetComponent<BoardScoreItem>().Reset();
 		}
 		if(lastScoreItem != null)
 		{
