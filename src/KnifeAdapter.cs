@@ -39,7 +39,7 @@ public class KnifeAdapter : AbsListAdapter<KnifeInfo>
 		// would collect handlers and one tap would fire several actions.
 		nc_ks.ClearListener();
 
-		UISprite ksknife = (UISprite)GetChild<UISprite>(view , "knife_buy/knife_knife");
+		UISprite ksknife = GetChild<UISprite>(view , "knife_buy/knife_knife");
 		NGUIRes.SetIcon(ksknife, knifeInfo.Icon());
 		
         UILabel kstitle = GetChild<UILabel>(view, "knife_buy/knife_title");
@@ -109,7 +109,7 @@ public class KnifeAdapter : AbsListAdapter<KnifeInfo>
         {
             if (knifeInfo.IsAvailable())
             {
-				UILabel goldCost = (UILabel)GetChild<UILabel>(view , "knife_buy/knife_buyinfo/knife_num_gold");
+				UILabel goldCost = GetChild<UILabel>(view , "knife_buy/knife_buyinfo/knife_num_gold");
 				// The price comes from the item info that has the knife's ID, not from the knife
 				// itself.
 				goldCost.text = GameData.Instance.GetItemInfo(knifeInfo.ID).price_count.ToString();
