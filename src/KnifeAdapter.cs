@@ -24,7 +24,7 @@ public class KnifeAdapter : AbsListAdapter<KnifeInfo>
     {
 		KnifeInfo knifeInfo = GetItem(index);
 		UISprite ks = GetChild<UISprite>(view , "knife_buy/knife_buy");
-		UISprite kloyalty = GetChild<UISprite>(view , "knife_buy/knife_layer");
+		UISprite klayer = GetChild<UISprite>(view , "knife_buy/knife_layer");
 		UISprite klight = GetChild<UISprite>(view , "knife_buy/knife_light");
 		UISprite playIcon = GetChild<UISprite>(view , "knife_buy/knife_playicon");
 		UISprite lockIcon = GetChild<UISprite>(view , "knife_buy/knife_lockicon");
@@ -69,8 +69,8 @@ public class KnifeAdapter : AbsListAdapter<KnifeInfo>
         // equipped knife that is also owned still gets the equipped look.
         if (knifeInfo.IsEquiped())
         {
-            NGUIClick programBtn = GetChild<NGUIClick>(view, "knife_buy/knife_buy");
-			programBtn.onClick += OnEquipClick;
+            NGUIClick equipBtn = GetChild<NGUIClick>(view, "knife_buy/knife_buy");
+			equipBtn.onClick += OnEquipClick;
 
             UISprite inner = GetChild<UISprite>(view, "knife_buy/knife_buy");
             inner.spriteName = "equipped";
