@@ -45,10 +45,9 @@ public class Daily : AbsDaily
         TimeSpan sub = serverD - GetLastDateTime(yD);
         if ((int)sub.TotalDays == 1)
         { //连续领取
-            int d = GetLastRewardedDay();
-            int c = d + 1;
+            int nextDay = GetLastRewardedDay() + 1;
             // After the last day the states are cleared and day 0 opens, so the cycle wraps.
-            if (c >= GetDayCount())
+            if (nextDay >= GetDayCount())
             {
                 ClearDailyStates();
                 SetDailyState(0,DailyState.Available);
@@ -57,7 +56,7 @@ public class Daily : AbsDaily
             }
             else
             {
-                SetDailyState(c, DailyState.Available);
+                SetDailyState(nextDay, DailyState.Available);
                 ResetDailyAssociate();
             }
             show = true;
