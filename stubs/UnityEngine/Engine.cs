@@ -282,7 +282,7 @@ namespace UnityEngine
 
 		static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
 		{
-			var g = new GameObject(src.name, false) { self = src.self };
+			var g = new GameObject(src.name, false) { activeSelf = src.activeSelf };
 			Transform s = src.transform, t = g.transform;
 			map[src] = g; map[s] = t;
 			t.lp = s.lp; t.lr = s.lr; t.ls = s.ls;

@@ -50,7 +50,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> comps = new List<Component>();
-		internal bool self = true, live, keep;
+		internal bool activeSelf = true, live, keep;
 		public Transform transform { get; }
 
 		public GameObject(string name) : this(name, true) { }
@@ -64,11 +64,11 @@ namespace UnityEngine
 
 		internal void Attach(Component c) { c.go = this; comps.Add(c); }
 
-		public bool activeInHierarchy => self && (transform.p == null || transform.p.gameObject.activeInHierarchy);
+		public bool activeInHierarchy => activeSelf && (transform.p == null || transform.p.gameObject.activeInHierarchy);
 		/// <summary>The old API: reads activeInHierarchy, writes SetActive.</summary>
 		public bool active { get => activeInHierarchy; set => SetActive(value); }
-		internal void SetActive(bool value) { if (self == value) return; self = value; Engine.Sync(this); }
-		public void SetActiveRecursively(bool state) { foreach (var g in Tree()) g.self = state; Engine.Sync(this); }
+		internal void SetActive(bool value) { if (activeSelf == value) return; activeSelf = value; Engine.Sync(this); }
+		public void SetActiveRecursively(bool state) { foreach (var g in Tree()) g.activeSelf = state; Engine.Sync(this); }
 
 		/// <summary>This object and every descendant, parents before children.</summary>
 		internal List<GameObject> Tree(List<GameObject> into = null)
@@ -100,7 +100,7 @@ namespace UnityEngine
 		void Collect<T>(List<T> l)
 		{
 			foreach (var c in comps) if (c is T t) l.Add(t);
-			foreach (var k in transform.kids) if (k.gameObject.self) k.gameObject.Collect(l);
+			foreach (var k in transform.kids) if (k.gameObject.activeSelf) k.gameObject.Collect(l);
 		}
 		internal T GetComponentInParent<T>()
 		{

@@ -85,7 +85,7 @@ namespace UnityEngine
 						sets.Add((c, sp < 0 ? "" : s.Substring(sp + 1), i));
 						continue;
 					}
-					var g = new GameObject(s[0] == '-' ? s.Substring(1) : s, false) { self = s[0] != '-' };
+					var g = new GameObject(s[0] == '-' ? s.Substring(1) : s, false) { activeSelf = s[0] != '-' };
 					if (depth > 0 ^ stack.Count > 0) throw new Exception("one root at depth 0");
 					if (depth > 0) { var pt = stack[depth - 1].transform; g.transform.p = pt; pt.kids.Add(g.transform); }
 					stack.RemoveRange(depth, stack.Count - depth);
